@@ -1,0 +1,72 @@
+using Godot;
+using System;
+
+public partial class Blocks : TabContainer
+{
+	[Signal]
+	public delegate void BlockEditEventHandler(Block block);
+
+	[Signal]
+	public delegate void BlockPickEventHandler(Block block);
+
+	[Export]
+	public Control BlockContainer { get; set; }
+
+	[Export]
+	public Block Block { get; set; }
+
+	/// <summary>
+	/// Picks a block from the screen and allows
+	/// the editor to edit it's properties
+	/// </summary>
+	public void _PickBlock()
+	{
+		EmitSignal(SignalName.BlockPick);
+
+		// Block is replaced only when the focus owner is an ItemBox; otherwise the previous Block
+		// stays.
+		if (GetViewport().GuiGetFocusOwner() is ItemBox ib)
+		{
+			Block = ib.GetActor<Block>();
+		}
+	}
+
+	public void _EditBlock()
+	{
+		EmitSignal(SignalName.BlockEdit);
+	}
+
+	public void _AddPressed()
+	{
+		var itemBox = new ItemBox()
+		{
+			Type = ActorType.Block,
+		};
+
+		itemBox.Pressed += _PickBlock;
+		Block = itemBox.GetActor<Block>();
+		// With no container set, the box is never added to the tree, though Block still points at
+		// its actor.
+		BlockContainer?.AddChild(itemBox);
+	}
+
+	public void _RemovePressed()
+	{
+		// A selected block is freed; only with none selected is the last child of the container
+		// removed.
+		if (Block is not null)
+		{
+			Block.QueueFree();
+		}
+		else if (BlockContainer is not null)
+		{
+			if (BlockContainer.GetChildCount() > 0)
+			{
+				BlockContainer.RemoveChild(
+					BlockContainer.GetChild(
+						BlockContainer.GetChildCount() - 1)
+					);
+			}
+		}
+	}
+}
