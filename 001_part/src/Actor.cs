@@ -6,16 +6,6 @@
  */
 using Godot;
 
-public enum ActorType
-{
-    Player,
-    Block,
-    Bgo,
-    Npc,
-    Warp,
-    Liquid
-}
-
 [GlobalClass]
 [Tool]
 public abstract partial class Actor : CharacterBody2D

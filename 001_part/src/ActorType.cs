@@ -1,0 +1,9 @@
+public enum ActorType
+{
+    Player,
+    Block,
+    Bgo,
+    Npc,
+    Warp,
+    Liquid
+}
