@@ -101,11 +101,11 @@ public abstract partial class Actor : CharacterBody2D {
 
     private void ProcessSprite() {
         // The timer counts in 60ths of a second, so at 60 frames per second it drops by about 1
-        // per frame; ImageSpeed 8 advances one image every 8 such ticks.
+        // per frame; ImageSpeed 8 or -8 changes the image once every 8 such ticks.
         _imageTimer -= ( float ) ( GetProcessDeltaTime() * 60d );
 
         if ( _imageTimer <= 0f ) {
-            _imageTimer = ImageSpeed;
+            _imageTimer = Math.Abs( ImageSpeed );
 
             // The sign of ImageSpeed picks the direction: positive steps forward, negative steps
             // back, zero holds the current image.
@@ -114,9 +114,10 @@ public abstract partial class Actor : CharacterBody2D {
             uint m = ImageFrames;
 
             if ( ImageSpeed != 0 ) {
-                // The ImageFrame setter wraps the new value into the frame count, so stepping past
-                // the last image lands back near the start.
-                ImageFrame = ( uint ) ( ImageFrame + s );
+                // The frame count is added so that a step back stays positive, and the ImageFrame
+                // setter wraps the new value into the frame count: stepping past the last image
+                // lands on the first, and stepping back from the first lands on the last.
+                ImageFrame = ( uint ) ( ImageFrame + s + GetFrames() );
 
                 while ( s > 0 && ImageFrame > m    ) ImageFrame -= ImageFrames;
                 while ( s < 0 && ImageFrame < b ) ImageFrame += ImageFrames;

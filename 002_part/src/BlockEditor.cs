@@ -8,9 +8,33 @@ public partial class BlockEditor : Window
 	[Export]
 	public Block Block { get; set; }
 
+	public void _BlockEdited(Block block)
+	{
+		Block = block;
+		Show();
+	}
+
+	/// <summary>
+	/// Opens a dialog for one PNG file; the chosen file becomes the block's image.
+	/// </summary>
 	public void _ImageButtonPressed()
 	{
-
+		if (Block != null)
+		{
+			var dialog = new FileDialog
+			{
+				FileMode = FileDialog.FileModeEnum.OpenFile,
+				Access = FileDialog.AccessEnum.Filesystem,
+				Filters = new[] { "*.png ; PNG Images" },
+			};
+			dialog.FileSelected += path =>
+			{
+				Block.Image = ImageTexture.CreateFromImage(Image.LoadFromFile(path));
+				dialog.QueueFree();
+			};
+			AddChild(dialog);
+			dialog.PopupCentered();
+		}
 	}
 
 	/// <summary>

@@ -21,19 +21,19 @@ public partial class Blocks : TabContainer
 	/// </summary>
 	public void _PickBlock()
 	{
-		EmitSignal(SignalName.BlockPick);
-
 		// Block is replaced only when the focus owner is an ItemBox; otherwise the previous Block
-		// stays.
+		// stays. BlockPick then carries that Block.
 		if (GetViewport().GuiGetFocusOwner() is ItemBox ib)
 		{
 			Block = ib.GetActor<Block>();
 		}
+
+		EmitSignal(SignalName.BlockPick, Block);
 	}
 
 	public void _EditBlock()
 	{
-		EmitSignal(SignalName.BlockEdit);
+		EmitSignal(SignalName.BlockEdit, Block);
 	}
 
 	public void _AddPressed()
@@ -52,11 +52,12 @@ public partial class Blocks : TabContainer
 
 	public void _RemovePressed()
 	{
-		// A selected block is freed; only with none selected is the last child of the container
-		// removed.
+		// A selected block's ItemBox is removed and the selection cleared; only with none selected is
+		// the last child of the container removed.
 		if (Block is not null)
 		{
-			Block.QueueFree();
+			BlockContainer?.RemoveChild(Block.GetParent());
+			Block = null;
 		}
 		else if (BlockContainer is not null)
 		{

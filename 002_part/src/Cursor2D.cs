@@ -10,6 +10,11 @@ public partial class Cursor2D : Sprite2D
    public bool CanPlace { get; set; } = true;
    public PackedScene CurrentItem { get; set; }
 
+   public void _BlockPicked(Block block) {
+      CurrentItem = new PackedScene();
+      CurrentItem.Pack(block);
+   }
+
    public override void _Process(double delta) {
       base._Process(delta);
 

@@ -41,6 +41,7 @@ public partial class ItemBox : Button
             // A newly made actor takes the current offset, since Offset only repositions an actor
             // that already exists.
             _actor.Position = Offset;
+            AddChild(_actor);
          }
       }
    }

@@ -15,7 +15,7 @@ public class Start
 	public Start()
 	{
 		var level = Add(Tree.Root, new Node2D { Name = "Level" });
-		Add(Tree.Root, new Cursor2D { Name = "Cursor2D", Level = level });
+		var cursor = Add(Tree.Root, new Cursor2D { Name = "Cursor2D", Level = level });
 		var editor = Add(Tree.Root, new Editor { Name = "Editor" });
 		var blocks = Add(editor, new Blocks { Name = "Blocks" });
 		blocks.BlockContainer = Add(blocks, new HBoxContainer { Name = "BlockContainer" });
@@ -24,6 +24,8 @@ public class Start
 		Add(blocks, new Button { Name = "Edit" }, "pressed", blocks, "_EditBlock");
 
 		var blockEditor = Add(Tree.Root, new BlockEditor { Name = "BlockEditor", Visible = false });
+		blocks.Connect(Blocks.SignalName.BlockPick, new Callable(cursor, "_BlockPicked"));
+		blocks.Connect(Blocks.SignalName.BlockEdit, new Callable(blockEditor, "_BlockEdited"));
 		var image = Group(blockEditor, "Image");
 		Add(image, new Button { Name = "ImageButton" }, "pressed", blockEditor, "_ImageButtonPressed");
 		string[][] spins =
