@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 
 namespace Godot;
 
-public enum MouseButton { None, Left, Right, Middle }
+public enum MouseButton { None, Left }
 
 public partial class InputEvent : Resource { }
 

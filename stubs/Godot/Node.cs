@@ -140,8 +140,8 @@ public partial class Window : Viewport
 
 public partial class FileDialog : Window
 {
-	public enum FileModeEnum { OpenFile, OpenFiles, OpenDir, OpenAny, SaveFile }
-	public enum AccessEnum { Resources, Userdata, Filesystem }
+	public enum FileModeEnum { OpenFile }
+	public enum AccessEnum { Filesystem }
 
 	public FileDialog() => Visible = false;
 

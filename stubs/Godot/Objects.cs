@@ -17,7 +17,7 @@ public class ExportGroupAttribute : Attribute
 	public ExportGroupAttribute(string name) { }
 }
 
-public enum Error { Ok, Failed, InvalidParameter }
+public enum Error { Ok, InvalidParameter }
 
 public sealed class StringName
 {

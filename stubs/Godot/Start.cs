@@ -26,8 +26,6 @@ public class Start
 		var blockEditor = Add(Tree.Root, new BlockEditor { Name = "BlockEditor", Visible = false });
 		blocks.Connect(Blocks.SignalName.BlockPick, new Callable(cursor, "_BlockPicked"));
 		blocks.Connect(Blocks.SignalName.BlockEdit, new Callable(blockEditor, "_BlockEdited"));
-		var image = Group(blockEditor, "Image");
-		Add(image, new Button { Name = "ImageButton" }, "pressed", blockEditor, "_ImageButtonPressed");
 		string[][] spins =
 		[
 			["Image", "_ImageSpeedChanged", "_ImageFramesChanged"],
@@ -36,13 +34,14 @@ public class Start
 		];
 		foreach (var handlers in spins)
 		{
-			var group = blockEditor.GetNode<GroupBox>(handlers[0]) ?? Group(blockEditor, handlers[0]);
+			var group = Group(blockEditor, handlers[0]);
 			foreach (var handler in handlers.Skip(1))
 			{
 				// "_GfxSizeXChanged" is connected to the spin box GfxSizeX.
 				Add(group, new SpinBox { Name = handler[1..^"Changed".Length] }, "value_changed", blockEditor, handler);
 			}
 		}
+		Add(blockEditor.GetNode<GroupBox>("Image"), new Button { Name = "ImageButton" }, "pressed", blockEditor, "_ImageButtonPressed");
 	}
 
 	private static T Add<T>(Node parent, T node, string signal = null, GodotObject target = null, string method = null) where T : Node
