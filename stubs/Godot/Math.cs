@@ -1,6 +1,7 @@
 // Stands in for the Godot engine: vectors, rectangles, transforms and Mathf.
 using System;
 using System.Globalization;
+using System.Numerics;
 
 namespace Godot;
 
@@ -41,23 +42,15 @@ public struct Transform2D
 
 public static class Mathf
 {
+	public static int Wrap(int value, int min, int max) => WrapNumber(value, min, max);
+	public static float Wrap(float value, float min, float max) => WrapNumber(value, min, max);
+	public static double Wrap(double value, double min, double max) => WrapNumber(value, min, max);
+
 	/// <summary>Wraps value into [min, max); an empty range gives min.</summary>
-	public static int Wrap(int value, int min, int max)
+	private static T WrapNumber<T>(T value, T min, T max) where T : INumber<T>
 	{
-		int range = max - min;
-		return range == 0 ? min : min + ((value - min) % range + range) % range;
-	}
-
-	public static float Wrap(float value, float min, float max)
-	{
-		float range = max - min;
-		return range == 0 ? min : min + ((value - min) % range + range) % range;
-	}
-
-	public static double Wrap(double value, double min, double max)
-	{
-		double range = max - min;
-		return range == 0 ? min : min + ((value - min) % range + range) % range;
+		T range = max - min;
+		return T.IsZero(range) ? min : min + ((value - min) % range + range) % range;
 	}
 
 	public static int Min(int a, int b) => Math.Min(a, b);
