@@ -1,6 +1,6 @@
 /*
- * Exposes an editor-settable caption that is written straight into the child node named "Label",
- * so that child must exist whenever Text is set.
+ * Exposes an editor-settable caption that is written straight into the child node named "Label"
+ * when that child exists; a caption set before the children are added is kept in the field alone.
  */
 using Godot;
 
@@ -14,7 +14,7 @@ public partial class GroupBox : PanelContainer
         set
         {
             text = value;
-            GetNode<Label>("Label").Text = text;
+            if (GetNodeOrNull<Label>("Label") is Label label) label.Text = text;
         }
     }
 }

@@ -23,7 +23,9 @@ public abstract partial class Actor : CharacterBody2D {
         get => Math.Clamp(_imageFrame , 0, GetFrames());
         set {
             if (_imageFrame != value) {
-                _imageFrame = ( uint ) Mathf.Wrap( value, 0, Mathf.Max( 0, GetFrames() ) );
+                // With no frames yet (a saved frame restored before ImageFrames) the value is kept
+                // as is; reads still clamp it.
+                _imageFrame = GetFrames() > 0 ? ( uint ) Mathf.Wrap( value, 0, Mathf.Max( 0, GetFrames() ) ) : value;
             }
         }
     }

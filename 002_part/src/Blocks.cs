@@ -52,17 +52,19 @@ public partial class Blocks : TabContainer
 
 	public void _RemovePressed()
 	{
-		// A selected block's ItemBox is removed and the selection cleared; only with none selected is
-		// the last child of the container removed.
+		// A selected block's ItemBox is removed and freed and the selection cleared; only with none
+		// selected is the last child of the container removed and freed.
 		if (Block is not null)
 		{
 			BlockContainer?.RemoveChild(Block.GetParent());
+			Block.GetParent().QueueFree();
 			Block = null;
 		}
 		else if (BlockContainer is not null)
 		{
 			if (BlockContainer.GetChildCount() > 0)
 			{
+				BlockContainer.GetChild(BlockContainer.GetChildCount() - 1).QueueFree();
 				BlockContainer.RemoveChild(
 					BlockContainer.GetChild(
 						BlockContainer.GetChildCount() - 1)
