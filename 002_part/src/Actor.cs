@@ -111,18 +111,16 @@ public abstract partial class Actor : CharacterBody2D {
 
             // The sign of ImageSpeed picks the direction: positive steps forward, negative steps
             // back, zero holds the current image.
-            int  s = Math.Sign( ImageSpeed );
-            int  b = 0;
-            uint m = ImageFrames;
+            int  direction = Math.Sign( ImageSpeed );
 
             if ( ImageSpeed != 0 ) {
                 // The frame count is added so that a step back stays positive, and the ImageFrame
                 // setter wraps the new value into the frame count: stepping past the last image
                 // lands on the first, and stepping back from the first lands on the last.
-                ImageFrame = ( uint ) ( ImageFrame + s + GetFrames() );
+                ImageFrame = ( uint ) ( ImageFrame + direction + GetFrames() );
 
-                while ( s > 0 && ImageFrame > m    ) ImageFrame -= ImageFrames;
-                while ( s < 0 && ImageFrame < b ) ImageFrame += ImageFrames;
+                while ( direction > 0 && ImageFrame > ImageFrames ) ImageFrame -= ImageFrames;
+                while ( direction < 0 && ImageFrame < 0 ) ImageFrame += ImageFrames;
             }
         }
 
