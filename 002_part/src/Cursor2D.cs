@@ -1,5 +1,4 @@
 using Godot;
-using System.Runtime.CompilerServices;
 
 [GlobalClass]
 public partial class Cursor2D : Sprite2D
