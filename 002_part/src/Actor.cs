@@ -25,7 +25,7 @@ public abstract partial class Actor : CharacterBody2D {
             if (_imageFrame != value) {
                 // With no frames yet (a saved frame restored before ImageFrames) the value is kept
                 // as is; reads still clamp it.
-                _imageFrame = GetFrames() > 0 ? ( uint ) Mathf.Wrap( value, 0, Mathf.Max( 0, GetFrames() ) ) : value;
+                _imageFrame = GetFrames() > 0 ? ( uint ) Mathf.Wrap( value, 0, GetFrames() ) : value;
             }
         }
     }
