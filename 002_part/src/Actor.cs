@@ -111,7 +111,7 @@ public abstract partial class Actor : CharacterBody2D {
 
             // The sign of ImageSpeed picks the direction: positive steps forward, negative steps
             // back, zero holds the current image.
-            int  direction = Math.Sign( ImageSpeed );
+            int direction = Math.Sign( ImageSpeed );
 
             if ( ImageSpeed != 0 ) {
                 // The frame count is added so that a step back stays positive, and the ImageFrame
